@@ -8,7 +8,6 @@ using GTA.Native;
 using GTA.UI;
 using LemonUI;
 using LemonUI.Menus;
-using LemonUI.Scaleform;
 using System.Windows.Forms;
 using Font = System.Drawing.Font;
 using System.Media;

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Media;
 using System.Windows.Forms;
+using Screen = GTA.UI.Screen;
 
 namespace GangModV1
 {

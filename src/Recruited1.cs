@@ -8,7 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing; 
 using System.Linq;
-using static GangModV1.Files;
+using UI = GTA.UI;
 
 namespace GangModV1
 {
