@@ -110,7 +110,7 @@ static class Program
 		foreach (Ped ped in World.GetAllPeds())
 		{
 			string seat = ped.IsInVehicle() ? $"{ped.CurrentVehicle.Handle} seat {ped.Seat}" : "-";
-			Console.WriteLine($"[state] ped {ped.Handle} {ped.Model} at {ped.Position} group {ped.RelationshipGroup} dead {ped.IsDead} persistent {ped.IsPersistent} blip {ped.AttachedBlip?.Name ?? "-"} task {ped.TaskName ?? "-"} {H(ped.TaskTarget)} anim {ped.Animation ?? "-"} combat {H(ped.CombatTarget)} vehicle {seat}");
+			Console.WriteLine($"[state] ped {ped.Handle} {ped.Model} at {ped.Position} group {ped.RelationshipGroup} dead {ped.IsDead} persistent {ped.IsPersistent} blocking {ped.BlockPermanentEvents} blip {ped.AttachedBlip?.Name ?? "-"} task {ped.TaskName ?? "-"} {H(ped.TaskTarget)} anim {ped.Animation ?? "-"} combat {H(ped.CombatTarget)} vehicle {seat}");
 		}
 		foreach (Vehicle vehicle in World.GetAllVehicles())
 		{

@@ -28,6 +28,9 @@ namespace GangModV1.Tests
 		/// <summary>The INI file as the last run left it.</summary>
 		public string Ini { get; private set; }
 
+		/// <summary>The output cut at each `state`: [1] is the first state and what follows it up to the next.</summary>
+		public static string[] States(string output) => output.Split(new[] { "[state] player " }, StringSplitOptions.None);
+
 		static void Copy(string from, string to)
 		{
 			Directory.CreateDirectory(to);
