@@ -396,7 +396,7 @@ namespace GangModV1
 			{
 				// A ped counts as a gang member if it is in the group or uses one of the listed
 				// models. Mission.npc is always excluded.
-				if (nearbyPed == null || !nearbyPed.Exists() || nearbyPed.IsDead || nearbyPed == character || (nearbyPed.RelationshipGroup.Hash != (uint)hashKey && !Main.ballasPedModels.Contains(nearbyPed.Model)) || !(nearbyPed != Mission.npc))
+				if (nearbyPed == null || !nearbyPed.Exists() || nearbyPed.IsDead || nearbyPed == character || (nearbyPed.RelationshipGroup.Hash != hashKey && !Main.ballasPedModels.Contains(nearbyPed.Model)) || !(nearbyPed != Mission.npc))
 				{
 					continue;
 				}
@@ -467,7 +467,7 @@ namespace GangModV1
 		{
 			foreach (Ped nearbyPed in World.GetNearbyPeds(Game.Player.Character, 200f))
 			{
-				if (nearbyPed == null || !nearbyPed.Exists() || nearbyPed.IsDead || (nearbyPed.RelationshipGroup.Hash != StringHash.AtStringHash("AMBIENT_GANG_BALLAS") && !Main.ballasPedModels.Contains(nearbyPed.Model)))
+				if (nearbyPed == null || !nearbyPed.Exists() || nearbyPed.IsDead || (nearbyPed.RelationshipGroup.Hash != (int)StringHash.AtStringHash("AMBIENT_GANG_BALLAS") && !Main.ballasPedModels.Contains(nearbyPed.Model)))
 				{
 					continue;
 				}

@@ -31,6 +31,8 @@ namespace GangModV1.Tests
 		/// <summary>The output cut at each `state`: [1] is the first state and what follows it up to the next.</summary>
 		public static string[] States(string output) => output.Split(new[] { "[state] player " }, StringSplitOptions.None);
 
+		public static int Count(string output, string text) => output.Split(new[] { text }, StringSplitOptions.None).Length - 1;
+
 		static void Copy(string from, string to)
 		{
 			Directory.CreateDirectory(to);
