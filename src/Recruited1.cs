@@ -344,7 +344,7 @@ namespace GangModV1
                         }
                     }
                     // Recruit enemy NPC
-                    else if (targetped.RelationshipGroup.Hash == uHashValHalf42 || Main.ballasPedModels.Contains(targetped.Model))
+                    else if (targetped.RelationshipGroup.Hash == hashValueHalf42 || Main.ballasPedModels.Contains(targetped.Model))
                     {
                         if (Game.Player.Character.IsInVehicle() || targetped.IsInVehicle()) // Prevent recruiting NPCs in a vehicle
                         {
@@ -357,7 +357,7 @@ namespace GangModV1
                             UI.Screen.ShowHelpTextThisFrame($"Press ~INPUT_CONTEXT~ To Recruit This ~p~Homie");
                             if (Game.IsControlJustPressed(GTA.Control.Context))
                             {
-                                if (Main.recruited.Count >= 4)
+                                if (Main.recruited.Count >= 5)
                                 {
                                     return;
                                 }
