@@ -74,7 +74,7 @@ namespace GangModV1
 			}
 			if (Mission.npc != null)
 			{
-				Mission.npc.AttachedBlip.Delete();
+				Mission.npc.AttachedBlip?.Delete();
 				Mission.npc.Delete();
 			}
 			// These group hashes must match the ones GangRespect filters on, or the reset below

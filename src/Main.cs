@@ -172,11 +172,11 @@ namespace GangModV1
                         p.Delete();
                     }
                 }
-                // Only null is checked here, not Exists(). AttachedBlip is used without a null
-                // check, so m1 and npc must still have a blip when this runs.
+                // Only null is checked here, not Exists(). The target's blip is gone once the
+                // mission is completed, so it is deleted only where it is.
                 if (Mission.m1 != null)
                 {
-                    Mission.m1.AttachedBlip.Delete();
+                    Mission.m1.AttachedBlip?.Delete();
                     Mission.m1.Delete();
 
                 }
@@ -301,7 +301,7 @@ namespace GangModV1
                         continue;
 
 
-                    uint rel = Function.Call<uint>(Hash.GET_PED_RELATIONSHIP_GROUP_HASH, f.Handle);
+                    int rel = Function.Call<int>(Hash.GET_PED_RELATIONSHIP_GROUP_HASH, f.Handle);
 
                     if (rel == hash3 || rel == hash || rel == hash2)
                     {

@@ -28,7 +28,7 @@ namespace GangModV1
 
         private bool Wiped;
 
-        SoundPlayer s = new SoundPlayer("scripts\\sounds\\radio.wav");
+        SoundPlayer s = new SoundPlayer("scripts/sounds/radio.wav");
 
         private ObjectPool pool = new ObjectPool();
 
