@@ -263,9 +263,53 @@ namespace GangModV1
 
 
 
-                // These flags are reset before the recruited loop below. Because of that, the
-                // in_gang checks inside that loop are already false when they run, and the gang
-                // reassignments there do not take effect.
+                if (recruited.Count > 0)
+                {
+                    foreach (Ped p in recruited)
+                    {
+                        if (p.Exists() && p != null && p.Exists())
+                        {
+
+
+
+                            // Lets the homie go: it leaves the player's group, is no longer
+                            // persistent, wanders, and is handed back to the game to clean up.
+                            p.LeaveGroup();
+                            p.IsPersistent = false;
+                            p.Task.ClearAllImmediately();
+                            p.AttachedBlip?.Delete();
+                            p.Task.Wander(40000f, false);
+                            p.MarkAsNoLongerNeeded();
+
+
+
+
+                            if (respect_vagos && in_gang)
+                            {
+                                p.RelationshipGroup = (RelationshipGroup)hash2;
+                            }
+                            if (respect_families && in_gang)
+                            {
+                                p.RelationshipGroup = (RelationshipGroup)hash3;
+                            }
+                            if (respect_ballas && in_gang)
+                            {
+                                p.RelationshipGroup = (RelationshipGroup)hash;
+                            }
+
+
+                        }
+                    }
+                    // Cleared only after the loop, so the foreach is never iterating a list that
+                    // is being changed.
+                    recruited.Clear();
+                }
+
+
+
+
+                // These flags are reset after the recruited loop above, whose in_gang checks hand
+                // each recruit back to its gang's group.
                 showMarker = true;
                 respect_ballas = false;
                 respect_families = false;
@@ -313,47 +357,6 @@ namespace GangModV1
 
 
 
-                if (recruited.Count > 0)
-                {
-                    foreach (Ped p in recruited)
-                    {
-                        if (p.Exists() && p != null && p.Exists())
-                        {
-
-
-
-                            // Lets the homie go: it leaves the player's group, is no longer
-                            // persistent, wanders, and is handed back to the game to clean up.
-                            p.LeaveGroup();
-                            p.IsPersistent = false;
-                            p.Task.ClearAllImmediately();
-                            p.AttachedBlip?.Delete();
-                            p.Task.Wander(40000f, false);
-                            p.MarkAsNoLongerNeeded();
-
-
-
-
-                            if (respect_vagos && in_gang)
-                            {
-                                p.RelationshipGroup = (RelationshipGroup)hash2;
-                            }
-                            if (respect_families && in_gang)
-                            {
-                                p.RelationshipGroup = (RelationshipGroup)hash3;
-                            }
-                            if (respect_ballas && in_gang)
-                            {
-                                p.RelationshipGroup = (RelationshipGroup)hash;
-                            }
-
-
-                        }
-                    }
-                    // Cleared only after the loop, so the foreach is never iterating a list that
-                    // is being changed.
-                    recruited.Clear();
-                }
 
 
 
