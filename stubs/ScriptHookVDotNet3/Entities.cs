@@ -11,6 +11,7 @@ namespace GTA
 		internal static readonly List<Entity> all = new List<Entity>();
 		Blip blip;
 		bool deleted;
+		Vector3 position;
 
 		internal Entity(Model model, Vector3 position, float heading)
 		{
@@ -23,7 +24,8 @@ namespace GTA
 
 		public int Handle { get; }
 		public Model Model { get; }
-		public Vector3 Position { get; set; }
+		/// <summary>A deleted entity's position reads as the origin, as the game reads a handle that no longer exists.</summary>
+		public Vector3 Position { get => deleted ? Vector3.Zero : position; set => position = value; }
 		public float Heading { get; set; }
 		public bool IsPersistent { get; set; }
 		public bool IsPositionFrozen { get; set; }
