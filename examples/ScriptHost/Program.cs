@@ -1,5 +1,5 @@
 // Example host: loads the mod's scripts as the game's script hook would, then reads one command a line from
-// standard input (frames, keys, controls and world changes) and prints the world on `state`.
+// standard input (frames, keys, controls and world changes) and prints the world on `state` and after the unload.
 using System;
 using System.Globalization;
 using System.IO;
@@ -33,6 +33,7 @@ static class Program
 			}
 		}
 		ScriptDomain.Abort();
+		State();
 	}
 
 	static Ped Player => Game.Player.Character;
