@@ -65,20 +65,18 @@ namespace GangModV1.Tests
 		{
 			string[] states = Host.States(new Host().Run(Host.Ballas + "spawn g_m_y_ballaeast_01 96 -1950 20.75 AMBIENT_GANG_BALLAS\n"
 				+ "spawn g_f_y_ballas_01 97 -1950 20.75 AMBIENT_GANG_BALLAS\naim 4\ntick\npress Context\naim none\ntick\nstate\n"
-				+ "goto 500 -1950 20.75\n" + Leave + "tick\nkey F11\nstate\n" + Host.Vagos + "state\n"));
+				+ "goto 500 -1950 20.75\n" + Leave + "tick\nkey F11\n" + Revenge + "state\n" + Host.Vagos + "state\n"));
 			Assert.Contains("ped 5 g_f_y_ballas_01 at (97, -1950, 20.75) group AMBIENT_GANG_BALLAS dead False persistent False blocking True", states[1]);
-			Assert.Contains("ped 4 g_m_y_ballaeast_01 at (96, -1950, 20.75) group PLAYER dead False persistent False blocking False blip - task Wander", states[2]);
+			Assert.Contains("ped 4 g_m_y_ballaeast_01 at (96, -1950, 20.75) group AMBIENT_GANG_BALLAS dead False persistent False blocking False blip - task Wander", states[2]);
 			Assert.Contains("ped 5 g_f_y_ballas_01 at (97, -1950, 20.75) group AMBIENT_GANG_BALLAS dead False persistent False blocking False", states[2]);
 			Assert.DoesNotContain("ig_g", states[2]);
 			Assert.DoesNotContain("ZONE", states[2]);
 			Assert.DoesNotContain("Gang Member", states[2]);
 			Assert.Contains("[state] blip Start - Gang sprite Weed color 37 at (0.4408, -1824.528, 29.5366)", states[2]);
 			Assert.Contains("[state] marker VerticalCylinder at (0.4408, -1824.528, 28.5366)", states[2]);
-			foreach (string gang in new[] { "AMBIENT_GANG_BALLAS", "AMBIENT_GANG_FAMILY", "AMBIENT_GANG_MEXICAN" })
-			{
-				Assert.Contains($"[state] relationship {gang} PLAYER 2\n", states[2]);
-				Assert.Contains($"[state] relationship PLAYER {gang} 2\n", states[2]);
-			}
+			AssertNoSides(states[2]);
+			Assert.DoesNotContain("[menu] Missions", states[2]);
+			Assert.DoesNotContain("[subtitle]", states[2]);
 			Assert.DoesNotContain("[menu]", states[1].Substring(states[1].IndexOf("[ticker] ~r~You must join a gang to open the menu")));
 			Assert.Contains("[ticker] You have joined the ~y~vagos gang", states[2]);
 			Assert.Contains("[state] relationship AMBIENT_GANG_MEXICAN PLAYER 0", states[3]);
@@ -86,11 +84,27 @@ namespace GangModV1.Tests
 		}
 
 		[Fact]
-		public void UnloadingCleansUpWithoutAnError()
+		public void UnloadingCleansUp()
 		{
-			new Host().Run(Host.JoinSpot + "key E\nquit\n");
-			new Host().Run(Host.Ballas + Revenge + "quit\n");
+			string unloaded = Host.States(new Host().Run(Host.Ballas + "spawn g_m_y_ballaorig_01 97 -1950 20.75 AMBIENT_GANG_BALLAS\naim 4\ntick\npress Context\naim none\n" + Revenge + "quit\n")).Last();
+			foreach (string left in new[] { "blip Target", "blip Homie", "blip Missions", "_ZONE", "Cop01SMY", "Sheriff01SMY", "Swat01SMY", "1762753038", "Riot", "FireTruck" })
+			{
+				Assert.DoesNotContain(left, unloaded);
+			}
+			AssertNoSides(unloaded);
+			Assert.Contains("ped 4 G_M_Y_BallaOrig_01 at (97, -1950, 20.75) group AMBIENT_GANG_BALLAS dead False persistent False blocking True blip - task Wander", unloaded);
+			Assert.Contains("[state] camera rendering False", Host.States(new Host().Run(Host.JoinSpot + "key E\nquit\n")).Last());
 			new Host().Run(Host.Ballas + Leave);
+		}
+
+		/// <summary>The player and each gang at 2 both ways, as leaving and the unload leave them.</summary>
+		static void AssertNoSides(string state)
+		{
+			foreach (string gang in new[] { "AMBIENT_GANG_BALLAS", "AMBIENT_GANG_FAMILY", "AMBIENT_GANG_MEXICAN" })
+			{
+				Assert.Contains($"[state] relationship {gang} PLAYER 2\n", state);
+				Assert.Contains($"[state] relationship PLAYER {gang} 2\n", state);
+			}
 		}
 	}
 }
