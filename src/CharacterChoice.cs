@@ -69,9 +69,9 @@ namespace GangModV1
                     index = 0;
                 }
                 var newPed = new Model(ballas_models[index]);
-                // The model is requested without waiting for it to load, so CreatePed may run
+                // Request waits up to a second for the model to load, so CreatePed does not run
                 // before the model is ready.
-                newPed.Request();
+                newPed.Request(1000);
                 currentPed = World.CreatePed(newPed, spawnPos, 220.6225f);
                 // BlockPermanentEvents keeps the preview ped from reacting to the world, so it
                 // stays in place while it is shown.
@@ -107,9 +107,9 @@ namespace GangModV1
                 modelTemp.Delete();
 
                 // After CHANGE_PLAYER_PED, currentPed still refers to the ped that is now the
-                // player, so the Delete in this block acts on the newly controlled character and
-                // not on a separate preview.
-                if (currentPed != null)
+                // player, so this block deletes it only when it is not the newly controlled
+                // character.
+                if (currentPed != null && currentPed != Game.Player.Character)
                 {
                     currentPed.Delete();
                 }
@@ -168,7 +168,7 @@ namespace GangModV1
                     index = 0;
                 }
                 var newPed = new Model(vagos_models[index]);
-                newPed.Request();
+                newPed.Request(1000);
                 currentPed = World.CreatePed(newPed, spawnPos, 220.6225f);
                 currentPed.BlockPermanentEvents = true;
             };
@@ -194,7 +194,7 @@ namespace GangModV1
                 currentPed.IsPersistent = true;
                 modelTemp.Delete();
 
-                if (currentPed != null)
+                if (currentPed != null && currentPed != Game.Player.Character)
                 {
                     currentPed.Delete();
                 }
@@ -242,7 +242,7 @@ namespace GangModV1
                     index = 0;
                 }
                 var newPed = new Model(fam_models[index]);
-                newPed.Request();
+                newPed.Request(1000);
                 currentPed = World.CreatePed(newPed, spawnPos, 220.6225f);
                 currentPed.BlockPermanentEvents = true;
             };
@@ -268,7 +268,7 @@ namespace GangModV1
                 currentPed.IsPersistent = true;
                 modelTemp.Delete();
 
-                if (currentPed != null)
+                if (currentPed != null && currentPed != Game.Player.Character)
                 {
                     currentPed.Delete();
                 }
@@ -325,7 +325,7 @@ namespace GangModV1
                 }
 
                 var newPed = new Model(ballas_models[index]);
-                newPed.Request();
+                newPed.Request(1000);
                 currentPed = World.CreatePed(newPed, spawnPos, 220.6225f);
                 currentPed.BlockPermanentEvents = true;
 
@@ -348,7 +348,7 @@ namespace GangModV1
                     index = 0;
                 }
                 var newPed = new Model(vagos_models[index]);
-                newPed.Request();
+                newPed.Request(1000);
                 currentPed = World.CreatePed(newPed, spawnPos, 220.6225f);
                 currentPed.BlockPermanentEvents = true;
             };
@@ -371,7 +371,7 @@ namespace GangModV1
                 }
 
                 var newPed = new Model(fam_models[index]);
-                newPed.Request();
+                newPed.Request(1000);
                 currentPed = World.CreatePed(newPed, spawnPos, 220.6225f);
                 currentPed.BlockPermanentEvents = true;
             };
