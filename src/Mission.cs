@@ -462,14 +462,13 @@ namespace GangModV1
         }
 
         /// <summary>
-        /// E opens the menu only near the mission giver; it does not check in_gang, unlike the help
-        /// text.
+        /// E opens the menu only near the mission giver and only in a gang, like the help text.
         /// </summary>
         void OnKeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.E)
             {
-                if (npc != null)
+                if (npc != null && Main.in_gang)
                 {
                     if (GTA.Game.Player.Character.Position.DistanceTo(npc.Position) < 3.0f)
                     {

@@ -65,7 +65,7 @@ namespace GangModV1.Tests
 		{
 			string[] states = Host.States(new Host().Run(Host.Ballas + "spawn g_m_y_ballaeast_01 96 -1950 20.75 AMBIENT_GANG_BALLAS\n"
 				+ "spawn g_f_y_ballas_01 97 -1950 20.75 AMBIENT_GANG_BALLAS\naim 4\ntick\npress Context\naim none\ntick\nstate\n"
-				+ "goto 500 -1950 20.75\n" + Leave + "tick\nkey F11\n" + Revenge + "state\n" + Host.Vagos + "state\n"));
+				+ "goto 500 -1950 20.75\n" + Leave + "tick\nkey F11\n" + Revenge + "goto 0 0 0\nkey E\npress FrontendAccept\nstate\n" + Host.Vagos + "state\n"));
 			Assert.Contains("ped 5 g_f_y_ballas_01 at (97, -1950, 20.75) group AMBIENT_GANG_BALLAS dead False persistent False blocking True", states[1]);
 			Assert.Contains("ped 4 g_m_y_ballaeast_01 at (96, -1950, 20.75) group AMBIENT_GANG_BALLAS dead False persistent False blocking False blip - task Wander", states[2]);
 			Assert.Contains("ped 5 g_f_y_ballas_01 at (97, -1950, 20.75) group AMBIENT_GANG_BALLAS dead False persistent False blocking False", states[2]);
