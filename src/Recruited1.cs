@@ -414,7 +414,9 @@ namespace GangModV1
                                 targetped.BlockPermanentEvents = false;
                                 targetped.Weapons.Select(WeaponHash.Pistol);
                                 // Ticking Follow Me makes the new recruit, and all others, start
-                                // following right away.
+                                // following right away; it is unticked first, so that a box that is
+                                // already ticked still raises CheckboxChanged.
+                                followcheck.Checked = false;
                                 followcheck.Checked = true;
                             }
                         }
@@ -514,6 +516,7 @@ namespace GangModV1
                                 Function.Call(Hash.SET_PED_CONFIG_FLAG, targetped.Handle, 116, false);
                                 targetped.BlockPermanentEvents = false;
                                 targetped.Weapons.Select(WeaponHash.Pistol);
+                                followcheck.Checked = false;
                                 followcheck.Checked = true;
                             }
                         }
@@ -618,6 +621,7 @@ namespace GangModV1
                                 Function.Call(Hash.SET_PED_CONFIG_FLAG, targetped.Handle, 116, false);
                                 targetped.BlockPermanentEvents = false;
                                 targetped.Weapons.Select(WeaponHash.Pistol);
+                                followcheck.Checked = false;
                                 followcheck.Checked = true;
                             }
                         }

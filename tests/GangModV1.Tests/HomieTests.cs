@@ -23,7 +23,7 @@ namespace GangModV1.Tests
 		public void AimingAtAPedOfHisGangRecruitsItAndARivalIsRefused()
 		{
 			string[] states = Run(new Host(), Host.Families + "spawn g_m_y_famca_01 -196 -1672 34 AMBIENT_GANG_FAMILY\n"
-				+ "spawn g_m_y_ballaeast_01 -195 -1672 34 AMBIENT_GANG_BALLAS\n" + Recruit(5) + "state\n" + Recruit(4) + "state\n"
+				+ "spawn g_m_y_ballaeast_01 -195 -1672 34 AMBIENT_GANG_BALLAS\nspawn g_m_y_famca_01 -197 -1672 34 AMBIENT_GANG_FAMILY\n" + Recruit(5) + "state\n" + Recruit(4, 6) + "state\n"
 				+ "key F11\npress FrontendDown\npress FrontendDown\npress FrontendAccept\ntick\n");
 			Assert.DoesNotContain("Recruit This", states[0]);
 			Assert.DoesNotContain("recruited", states[0]);
@@ -31,6 +31,7 @@ namespace GangModV1.Tests
 			Assert.Contains("[help] Press ~INPUT_CONTEXT~ To Recruit This ~g~Homie", states[1]);
 			Assert.Contains("[ticker] ~g~Homie has been recruited", states[1]);
 			Assert.Contains("ped 4 g_m_y_famca_01 at (-196, -1672, 34) group PLAYER dead False persistent True blip Gang Member task FollowToOffsetFromEntity 2", states[2]);
+			Assert.Contains("ped 6 g_m_y_famca_01 at (-197, -1672, 34) group PLAYER dead False persistent True blip Gang Member task FollowToOffsetFromEntity 2", states[2]);
 			Assert.Contains("[state] blip Gang Member sprite Friend color Green at (-196, -1672, 34) radius 0 entity 4", states[2]);
 			Assert.Contains("[menu] Control Homies / Manage & Control Homies: > [x] ~g~Follow Me | ~g~Vehicle Commands < Enter Vehicle >", states[2]);
 		}
