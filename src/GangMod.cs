@@ -102,11 +102,11 @@ namespace GangModV1
 			// handle.
 			Main.GangBlips.Clear();
 			Main.allBlips.Clear();
-			// GangRespect sets BlockPermanentEvents on gang peds, so it is handed back to them
-			// here; only peds within 200 units are reached.
+			// GangRespect sets BlockPermanentEvents on gang peds, matched by group or by model, so
+			// it is handed back to them here; only peds within 200 units are reached.
 			foreach (Ped item7 in World.GetNearbyPeds(Game.Player.Character.Position, 200f))
 			{
-				if (item7 != null && item7.Exists() && !item7.IsDead && !(item7 == Game.Player.Character) && (item7.RelationshipGroup == hashKey2 || item7.RelationshipGroup == hashKey || item7.RelationshipGroup == hashKey3))
+				if (item7 != null && item7.Exists() && !item7.IsDead && !(item7 == Game.Player.Character) && (item7.RelationshipGroup == hashKey2 || item7.RelationshipGroup == hashKey || item7.RelationshipGroup == hashKey3 || Main.ballasPedModels.Contains(item7.Model) || Main.famPedModels.Contains(item7.Model) || Main.vagosPedModels.Contains(item7.Model)))
 				{
 					item7.BlockPermanentEvents = false;
 				}

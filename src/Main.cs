@@ -489,18 +489,18 @@ namespace GangModV1
 
                         if (p.Exists() && p.Exists() && p != g)
                         {
-                            // The break stops the whole scan for this frame, so at most one ped is
-                            // reset per tick and the remaining peds get no target.
+                            // A ped that fights the player or flees is reset and skipped, and the
+                            // scan goes on to the remaining peds.
                             if (p.IsInCombatAgainst(g))
                             {
                                 p.Task.ClearAll();
-                                break;
+                                continue;
                             }
 
                             if (p.IsFleeing)
                             {
                                 p.Task.ClearAll();
-                                break;
+                                continue;
                             }
 
 

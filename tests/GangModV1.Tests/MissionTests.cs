@@ -92,7 +92,7 @@ namespace GangModV1.Tests
 				Assert.DoesNotContain(left, unloaded);
 			}
 			AssertNoSides(unloaded);
-			Assert.Contains("ped 4 G_M_Y_BallaOrig_01 at (97, -1950, 20.75) group AMBIENT_GANG_BALLAS dead False persistent False blocking True blip - task Wander", unloaded);
+			Assert.Contains("ped 4 G_M_Y_BallaOrig_01 at (97, -1950, 20.75) group AMBIENT_GANG_BALLAS dead False persistent False blocking False blip - task Wander", unloaded);
 			Assert.Contains("[state] camera rendering False", Host.States(new Host().Run(Host.JoinSpot + "key E\nquit\n")).Last());
 			new Host().Run(Host.Ballas + Leave);
 		}
