@@ -28,41 +28,41 @@ namespace GangModV1
 
 		private void OnAborted(object sender, EventArgs e)
 		{
-			foreach (Blip item in Main.GangBlips)
+			foreach (Blip blip in Main.GangBlips)
 			{
-				if (item != null && item.Exists())
+				if (blip != null && blip.Exists())
 				{
-					item.Delete();
+					blip.Delete();
 				}
 			}
-			foreach (Ped item2 in Mission.cops)
+			foreach (Ped cop in Mission.cops)
 			{
-				if (item2 != null && item2.Exists())
+				if (cop != null && cop.Exists())
 				{
-					item2.Delete();
+					cop.Delete();
 				}
 			}
-			foreach (Vehicle item3 in Mission.vhs)
+			foreach (Vehicle vehicle in Mission.vhs)
 			{
-				if (item3 != null && item3.Exists())
+				if (vehicle != null && vehicle.Exists())
 				{
-					item3.Delete();
+					vehicle.Delete();
 				}
 			}
-			foreach (Ped item4 in Mission.managers)
+			foreach (Ped manager in Mission.managers)
 			{
-				if (item4 != null && item4.Exists())
+				if (manager != null && manager.Exists())
 				{
-					item4.Delete();
+					manager.Delete();
 				}
 			}
-			foreach (Ped item5 in Mission.homeis)
+			foreach (Ped homie in Mission.homeis)
 			{
-				if (item5 != null && item5.Exists() && item5.AttachedBlip != null && item5.AttachedBlip.Exists())
+				if (homie != null && homie.Exists() && homie.AttachedBlip != null && homie.AttachedBlip.Exists())
 				{
-					item5.AttachedBlip.Delete();
+					homie.AttachedBlip.Delete();
 				}
-				item5.Delete();
+				homie.Delete();
 			}
 			if (Mission.m1 != null)
 			{
@@ -79,23 +79,23 @@ namespace GangModV1
 			}
 			// These group hashes must match the ones GangRespect filters on, or the reset below
 			// misses the peds that were made friendly.
-			int hashKey = (int)StringHash.AtStringHash("AMBIENT_GANG_BALLAS");
-			int hashKey2 = (int)StringHash.AtStringHash("AMBIENT_GANG_MEXICAN");
-			int hashKey3 = (int)StringHash.AtStringHash("AMBIENT_GANG_FAMILY");
+			int ballasHash = (int)StringHash.AtStringHash("AMBIENT_GANG_BALLAS");
+			int vagosHash = (int)StringHash.AtStringHash("AMBIENT_GANG_MEXICAN");
+			int familiesHash = (int)StringHash.AtStringHash("AMBIENT_GANG_FAMILY");
 			Ped character = Game.Player.Character;
 			// Relationships are directional, so each gang is set toward the player and the player
 			// toward each gang; skipping one direction leaves one side still friendly.
-			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, hashKey, character.RelationshipGroup.Hash);
-			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, character.RelationshipGroup.Hash, hashKey);
-			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, hashKey2, character.RelationshipGroup.Hash);
-			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, character.RelationshipGroup.Hash, hashKey2);
-			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, hashKey3, character.RelationshipGroup.Hash);
-			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, character.RelationshipGroup.Hash, hashKey3);
-			foreach (Blip item6 in Main.allBlips)
+			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, ballasHash, character.RelationshipGroup.Hash);
+			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, character.RelationshipGroup.Hash, ballasHash);
+			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, vagosHash, character.RelationshipGroup.Hash);
+			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, character.RelationshipGroup.Hash, vagosHash);
+			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, familiesHash, character.RelationshipGroup.Hash);
+			Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, character.RelationshipGroup.Hash, familiesHash);
+			foreach (Blip blip in Main.allBlips)
 			{
-				if (item6 != null && item6.Exists())
+				if (blip != null && blip.Exists())
 				{
-					item6.Delete();
+					blip.Delete();
 				}
 			}
 			// Both lists are cleared only after their blips are deleted, so no blip outlives its
@@ -104,39 +104,39 @@ namespace GangModV1
 			Main.allBlips.Clear();
 			// GangRespect sets BlockPermanentEvents on gang peds, matched by group or by model, so
 			// it is handed back to them here; only peds within 200 units are reached.
-			foreach (Ped item7 in World.GetNearbyPeds(Game.Player.Character.Position, 200f))
+			foreach (Ped ped in World.GetNearbyPeds(Game.Player.Character.Position, 200f))
 			{
-				if (item7 != null && item7.Exists() && !item7.IsDead && !(item7 == Game.Player.Character) && (item7.RelationshipGroup == hashKey2 || item7.RelationshipGroup == hashKey || item7.RelationshipGroup == hashKey3 || Main.ballasPedModels.Contains(item7.Model) || Main.famPedModels.Contains(item7.Model) || Main.vagosPedModels.Contains(item7.Model)))
+				if (ped != null && ped.Exists() && !ped.IsDead && ped != Game.Player.Character && (ped.RelationshipGroup == vagosHash || ped.RelationshipGroup == ballasHash || ped.RelationshipGroup == familiesHash || Main.ballasPedModels.Contains(ped.Model) || Main.famPedModels.Contains(ped.Model) || Main.vagosPedModels.Contains(ped.Model)))
 				{
-					item7.BlockPermanentEvents = false;
+					ped.BlockPermanentEvents = false;
 				}
 			}
 			// Each follower is sent off to wander and released to the engine rather than deleted.
 			if (Main.recruited.Count > 0)
 			{
-				foreach (Ped item8 in Main.recruited)
+				foreach (Ped recruit in Main.recruited)
 				{
-					if (item8.Exists() && item8 != null && item8.Exists())
+					if (recruit.Exists())
 					{
-						item8.LeaveGroup();
-						item8.IsPersistent = false;
-						item8.Task.ClearAllImmediately();
-						item8.AttachedBlip?.Delete();
-						item8.Task.Wander(40000f, false);
-						item8.MarkAsNoLongerNeeded();
+						recruit.LeaveGroup();
+						recruit.IsPersistent = false;
+						recruit.Task.ClearAllImmediately();
+						recruit.AttachedBlip?.Delete();
+						recruit.Task.Wander(40000f, false);
+						recruit.MarkAsNoLongerNeeded();
 						// These checks are independent, so if more than one respect flag is set
 						// the last matching one wins, ending with the Ballas group.
 						if (Main.respect_vagos && Main.in_gang)
 						{
-							item8.RelationshipGroup = new RelationshipGroup(hashKey2);
+							recruit.RelationshipGroup = new RelationshipGroup(vagosHash);
 						}
 						if (Main.respect_families && Main.in_gang)
 						{
-							item8.RelationshipGroup = new RelationshipGroup(hashKey3);
+							recruit.RelationshipGroup = new RelationshipGroup(familiesHash);
 						}
 						if (Main.respect_ballas && Main.in_gang)
 						{
-							item8.RelationshipGroup = new RelationshipGroup(hashKey);
+							recruit.RelationshipGroup = new RelationshipGroup(ballasHash);
 						}
 					}
 				}
@@ -295,12 +295,7 @@ namespace GangModV1
 			}
 			if (Main.in_gang && enable_wponback)
 			{
-				Ped character2 = Game.Player.Character;
-				if (!character2.Exists())
-				{
-					return;
-				}
-				WeaponHash hash = character2.Weapons.Current.Hash;
+				WeaponHash hash = character.Weapons.Current.Hash;
 				// Only a change of weapon triggers the gesture. Because the field starts as
 				// Unarmed, the first armed tick counts as a change. Switching to Unarmed updates
 				// the field but plays nothing.
@@ -309,7 +304,7 @@ namespace GangModV1
 					lastWeapon = hash;
 					if (hash != WeaponHash.Unarmed)
 					{
-						PlayGunAnim(character2);
+						PlayGunAnim(character);
 					}
 				}
 			}
@@ -396,7 +391,7 @@ namespace GangModV1
 			{
 				// A ped counts as a gang member if it is in the group or uses one of the listed
 				// models. Mission.npc is always excluded.
-				if (nearbyPed == null || !nearbyPed.Exists() || nearbyPed.IsDead || nearbyPed == character || (nearbyPed.RelationshipGroup.Hash != hashKey && !Main.ballasPedModels.Contains(nearbyPed.Model)) || !(nearbyPed != Mission.npc))
+				if (nearbyPed == null || !nearbyPed.Exists() || nearbyPed.IsDead || nearbyPed == character || (nearbyPed.RelationshipGroup.Hash != hashKey && !Main.ballasPedModels.Contains(nearbyPed.Model)) || nearbyPed == Mission.npc)
 				{
 					continue;
 				}
@@ -473,7 +468,7 @@ namespace GangModV1
 				}
 				foreach (Ped nearbyPed2 in World.GetNearbyPeds(nearbyPed, 200f))
 				{
-					if (nearbyPed2 != null && nearbyPed2.Exists() && !(nearbyPed2 == Game.Player.Character) && !(nearbyPed2 == nearbyPed) && !(nearbyPed2 == Mission.npc) && (nearbyPed2.IsInCombatAgainst(nearbyPed) || nearbyPed2.IsInCombatAgainst(Game.Player.Character)))
+					if (nearbyPed2 != null && nearbyPed2.Exists() && nearbyPed2 != Game.Player.Character && nearbyPed2 != nearbyPed && nearbyPed2 != Mission.npc && (nearbyPed2.IsInCombatAgainst(nearbyPed) || nearbyPed2.IsInCombatAgainst(Game.Player.Character)))
 					{
 						nearbyPed.Task.Combat(nearbyPed2, TaskCombatFlags.None, (TaskThreatResponseFlags)16);
 						Main.perm = false;
@@ -495,7 +490,7 @@ namespace GangModV1
 			}
 			foreach (Ped nearbyPed in World.GetNearbyPeds(character, 200f))
 			{
-				if (nearbyPed == null || !nearbyPed.Exists() || nearbyPed.IsDead || nearbyPed == character || (nearbyPed.RelationshipGroup.Hash != (uint)hashKey && !Main.famPedModels.Contains(nearbyPed.Model)) || !(nearbyPed != Mission.npc))
+				if (nearbyPed == null || !nearbyPed.Exists() || nearbyPed.IsDead || nearbyPed == character || (nearbyPed.RelationshipGroup.Hash != hashKey && !Main.famPedModels.Contains(nearbyPed.Model)) || nearbyPed == Mission.npc)
 				{
 					continue;
 				}
@@ -557,7 +552,7 @@ namespace GangModV1
 				}
 				foreach (Ped nearbyPed2 in World.GetNearbyPeds(nearbyPed, 200f))
 				{
-					if (nearbyPed2 != null && nearbyPed2.Exists() && !(nearbyPed2 == Game.Player.Character) && !(nearbyPed2 == nearbyPed) && !(nearbyPed2 == Mission.npc) && (nearbyPed2.IsInCombatAgainst(nearbyPed) || nearbyPed2.IsInCombatAgainst(Game.Player.Character)))
+					if (nearbyPed2 != null && nearbyPed2.Exists() && nearbyPed2 != Game.Player.Character && nearbyPed2 != nearbyPed && nearbyPed2 != Mission.npc && (nearbyPed2.IsInCombatAgainst(nearbyPed) || nearbyPed2.IsInCombatAgainst(Game.Player.Character)))
 					{
 						nearbyPed.Task.Combat(nearbyPed2, TaskCombatFlags.None, (TaskThreatResponseFlags)16);
 						Main.perm = false;
@@ -577,7 +572,7 @@ namespace GangModV1
 			}
 			foreach (Ped nearbyPed in World.GetNearbyPeds(character, 200f))
 			{
-				if (nearbyPed == null || !nearbyPed.Exists() || nearbyPed.IsDead || nearbyPed == character || (nearbyPed.RelationshipGroup.Hash != (uint)hashKey && !Main.vagosPedModels.Contains(nearbyPed.Model)) || !(nearbyPed != Mission.npc))
+				if (nearbyPed == null || !nearbyPed.Exists() || nearbyPed.IsDead || nearbyPed == character || (nearbyPed.RelationshipGroup.Hash != hashKey && !Main.vagosPedModels.Contains(nearbyPed.Model)) || nearbyPed == Mission.npc)
 				{
 					continue;
 				}
@@ -639,7 +634,7 @@ namespace GangModV1
 				}
 				foreach (Ped nearbyPed2 in World.GetNearbyPeds(nearbyPed, 200f))
 				{
-					if (nearbyPed2 != null && nearbyPed2.Exists() && !(nearbyPed2 == Game.Player.Character) && !(nearbyPed2 == nearbyPed) && !(nearbyPed2 == Mission.npc) && (nearbyPed2.IsInCombatAgainst(nearbyPed) || nearbyPed2.IsInCombatAgainst(Game.Player.Character)))
+					if (nearbyPed2 != null && nearbyPed2.Exists() && nearbyPed2 != Game.Player.Character && nearbyPed2 != nearbyPed && nearbyPed2 != Mission.npc && (nearbyPed2.IsInCombatAgainst(nearbyPed) || nearbyPed2.IsInCombatAgainst(Game.Player.Character)))
 					{
 						nearbyPed.Task.Combat(nearbyPed2, TaskCombatFlags.None, (TaskThreatResponseFlags)16);
 						Main.perm = false;
