@@ -25,7 +25,7 @@ namespace GangModV1
         public static NativeMenu Rcs = new NativeMenu("Control Homies", "Manage & Control Homies");
 
         public static NativeCheckboxItem followcheck;
-        private NativeItem ss;
+        private NativeItem dismiss;
         public static NativeListItem<string> List;
 
         /// <summary>
@@ -39,16 +39,16 @@ namespace GangModV1
             pool.Add(Rcs);
             followcheck = new NativeCheckboxItem("Follow Me", "Let your gang follow you anywhere");
             List = new NativeListItem<string>("Vehicle Commands", "Vehicle commands, control you're gang", "Enter Vehicle", "Leave Vehicle");
-            var b = new NativeItem("~r~Back", "Back to main menu");
-            ss = new NativeItem("~r~Dismiss Recruits", "Dismiss All Recruits"); 
+            var back = new NativeItem("~r~Back", "Back to main menu");
+            dismiss = new NativeItem("~r~Dismiss Recruits", "Dismiss All Recruits"); 
            
 
             Rcs.Add(followcheck);
             Rcs.Add(List);
-            Rcs.Add(ss);
-            Rcs.Add(b);
+            Rcs.Add(dismiss);
+            Rcs.Add(back);
 
-            ss.Activated += (sender, e) =>
+            dismiss.Activated += (sender, e) =>
             {
                 if (Main.recruited.Count < 0) return;
 
@@ -72,29 +72,25 @@ namespace GangModV1
                     // the last match wins: vagos over families over ballas.
                     if (Main.respect_ballas && Main.in_gang)
                     {
-                        // AtStringHash gives the joaat hash of the group name. The int/uint round
-                        // trip keeps the bits unchanged, so the RelationshipGroup receives the
-                        // same hash.
-                        int hashValueHalf42 = (int)StringHash.AtStringHash("AMBIENT_GANG_BALLAS");
-                        uint uHashValHalf42 = (uint)hashValueHalf42;
+                        // AtStringHash gives the joaat hash of the group name, which the
+                        // RelationshipGroup takes as it is.
+                        int ballasHash = (int)StringHash.AtStringHash("AMBIENT_GANG_BALLAS");
 
-                        ped.RelationshipGroup = new RelationshipGroup(uHashValHalf42); // Set to enemy again
+                        ped.RelationshipGroup = new RelationshipGroup(ballasHash); // Set to enemy again
                     }
 
                     if (Main.respect_families && Main.in_gang)
                     {
-                        int hashValueHalf80 = (int)StringHash.AtStringHash("AMBIENT_GANG_FAMILY");
-                        uint uHashValHalf80 = (uint)hashValueHalf80;
+                        int familiesHash = (int)StringHash.AtStringHash("AMBIENT_GANG_FAMILY");
 
-                        ped.RelationshipGroup = new RelationshipGroup(uHashValHalf80);
+                        ped.RelationshipGroup = new RelationshipGroup(familiesHash);
                     }
 
                     if (Main.respect_vagos && Main.in_gang)
                     {
-                        int hashValueHalf81 = (int)StringHash.AtStringHash("AMBIENT_GANG_MEXICAN");
-                        uint uHashValHalf81 = (uint)hashValueHalf81;
+                        int vagosHash = (int)StringHash.AtStringHash("AMBIENT_GANG_MEXICAN");
 
-                        ped.RelationshipGroup = new RelationshipGroup(uHashValHalf81);
+                        ped.RelationshipGroup = new RelationshipGroup(vagosHash);
                     }
 
                     Main.recruited.Remove(ped); // Safe removal
@@ -104,7 +100,7 @@ namespace GangModV1
             };
             // Switches back to the main menu. OnTick hides Rcs whenever mainMenu is visible
             // without Rcs.
-            b.Activated += (sender, e) =>
+            back.Activated += (sender, e) =>
             {
                 Rcs.Visible = false;
                 Main.mainMenu.Visible = true;
@@ -113,9 +109,7 @@ namespace GangModV1
             // box to unchecked when there is no gang or no recruit.
             followcheck.CheckboxChanged += (sender, e) =>
             {
-                var isFollowing = false;
-
-                isFollowing = followcheck.Checked;
+                var isFollowing = followcheck.Checked;
                 if (!Main.in_gang)
                 {
                     Notification.PostTicker("~r~You are not in gang to perfom this action", true, true);
@@ -134,9 +128,6 @@ namespace GangModV1
                 {
                     foreach (var r in Main.recruited)
                     {
-                        Ped playerPed = Game.Player.Character;
-                        Vector3 playerPos = playerPed.Position;
-                        Vector3 front = playerPed.ForwardVector;
                         r.Task.ClearAll();
                         // ClearAll first, so the follow task does not queue behind whatever the
                         // ped was doing.
@@ -174,9 +165,8 @@ namespace GangModV1
                 }
                 if (selectedOption == "Enter Vehicle")
                 {
-                    // The driver seat result is not used in vehicleFull. Only the front passenger
-                    // and the two rear seats decide "full".
-                    var driverSeat = playerVehicle.IsSeatFree(VehicleSeat.Driver);
+                    // The driver seat is not checked. Only the front passenger and the two rear
+                    // seats decide "full".
                     var passengerSeat1 = playerVehicle.IsSeatFree(VehicleSeat.Passenger);
                     var passengerSeat2 = playerVehicle.IsSeatFree(VehicleSeat.LeftRear);
                     var passengerSeat3 = playerVehicle.IsSeatFree(VehicleSeat.RightRear);
@@ -305,8 +295,7 @@ namespace GangModV1
                 // TargetedEntity is the entity the player is aiming at. The cast yields null for
                 // vehicles, props or nothing.
                 Ped targetped = Game.Player.TargetedEntity as Ped;
-                int hashValueHalf42 = (int)StringHash.AtStringHash("AMBIENT_GANG_BALLAS");
-                uint uHashValHalf42 = (uint)hashValueHalf42;
+                int ballasHash = (int)StringHash.AtStringHash("AMBIENT_GANG_BALLAS");
 
                 if (targetped != null && targetped.Exists() && targetped.IsAlive && targetped != Game.Player.Character)
                 {
@@ -337,14 +326,14 @@ namespace GangModV1
                             targetped.MarkAsNoLongerNeeded();
                             // Moved back into the ambient gang group after release, so the ped
                             // reverts to that gang's relations.
-                            targetped.RelationshipGroup = new RelationshipGroup(uHashValHalf42); // Set to enemy again
+                            targetped.RelationshipGroup = new RelationshipGroup(ballasHash); // Set to enemy again
 
                             Main.recruited.Remove(targetped);
                             UI.Notification.PostTicker("~r~Homie Dismissed", true, true);
                         }
                     }
                     // Recruit enemy NPC
-                    else if (targetped.RelationshipGroup.Hash == hashValueHalf42 || Main.ballasPedModels.Contains(targetped.Model))
+                    else if (targetped.RelationshipGroup.Hash == ballasHash || Main.ballasPedModels.Contains(targetped.Model))
                     {
                         if (Game.Player.Character.IsInVehicle() || targetped.IsInVehicle()) // Prevent recruiting NPCs in a vehicle
                         {
@@ -367,7 +356,7 @@ namespace GangModV1
                                     return;
                                 }
 
-                                if (targetped.RelationshipGroup.Hash != hashValueHalf42)
+                                if (targetped.RelationshipGroup.Hash != ballasHash)
                                 { 
                                     return; 
                                 }
@@ -384,13 +373,13 @@ namespace GangModV1
                                 blip.Color = (BlipColor)50;
                                 blip.Name = "Gang Member";
 
-                                Function.Call(Hash.SET_PED_COMBAT_ABILITY, (Entity)targetped, 2);
-                                Function.Call(Hash.SET_PED_COMBAT_MOVEMENT, (Entity)targetped, 2);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 46, true);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 5, true);
-                                Function.Call(Hash.SET_PED_COMBAT_RANGE, (Entity)targetped, 2);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 0, true);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 46, true);
+                                Function.Call(Hash.SET_PED_COMBAT_ABILITY, targetped, 2);
+                                Function.Call(Hash.SET_PED_COMBAT_MOVEMENT, targetped, 2);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 46, true);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 5, true);
+                                Function.Call(Hash.SET_PED_COMBAT_RANGE, targetped, 2);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 0, true);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 46, true);
                                 Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped.Handle, 0, true);
                                 Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped.Handle, 13, true);
                                 Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped.Handle, 21, true);
@@ -427,8 +416,7 @@ namespace GangModV1
             if (Main.respect_families && Main.in_gang)
             {
                 Ped targetped = Game.Player.TargetedEntity as Ped;
-                int hashValueHalf80 = (int)StringHash.AtStringHash("AMBIENT_GANG_FAMILY");
-                uint uHashValHalf80 = (uint)hashValueHalf80;
+                int familiesHash = (int)StringHash.AtStringHash("AMBIENT_GANG_FAMILY");
 
                 if (targetped != null && targetped.Exists() && targetped.IsAlive && targetped != Game.Player.Character)
                 {
@@ -451,14 +439,14 @@ namespace GangModV1
                             targetped.AttachedBlip?.Delete();
                             targetped.Task.Wander();
                             targetped.MarkAsNoLongerNeeded();
-                            targetped.RelationshipGroup = new RelationshipGroup(uHashValHalf80); // Set to enemy again
+                            targetped.RelationshipGroup = new RelationshipGroup(familiesHash); // Set to enemy again
 
                             Main.recruited.Remove(targetped);
                             UI.Notification.PostTicker("~r~Homie Dismissed", true, true);
                         }
                     }
                     // Recruit enemy NPC
-                    else if (targetped.RelationshipGroup.Hash == uHashValHalf80 || Main.famPedModels.Contains(targetped.Model))
+                    else if (targetped.RelationshipGroup.Hash == familiesHash || Main.famPedModels.Contains(targetped.Model))
                     {
                         if (Game.Player.Character.IsInVehicle() || targetped.IsInVehicle()) // Prevent recruiting NPCs in a vehicle
                         {
@@ -480,7 +468,7 @@ namespace GangModV1
                                     return;
                                 }
 
-                                if (targetped.RelationshipGroup.Hash != hashValueHalf80)
+                                if (targetped.RelationshipGroup.Hash != familiesHash)
                                 {
                                     return;
                                 }
@@ -494,13 +482,13 @@ namespace GangModV1
                                 blip.Color = BlipColor.Green;
                                 blip.Name = "Gang Member";
 
-                                Function.Call(Hash.SET_PED_COMBAT_ABILITY, (Entity)targetped, 2);
-                                Function.Call(Hash.SET_PED_COMBAT_MOVEMENT, (Entity)targetped, 2);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 46, true);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 5, true);
-                                Function.Call(Hash.SET_PED_COMBAT_RANGE, (Entity)targetped, 2);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 0, true);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 46, true);
+                                Function.Call(Hash.SET_PED_COMBAT_ABILITY, targetped, 2);
+                                Function.Call(Hash.SET_PED_COMBAT_MOVEMENT, targetped, 2);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 46, true);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 5, true);
+                                Function.Call(Hash.SET_PED_COMBAT_RANGE, targetped, 2);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 0, true);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 46, true);
                                 Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped.Handle, 0, true);
                                 Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped.Handle, 13, true);
                                 Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped.Handle, 21, true);
@@ -527,8 +515,7 @@ namespace GangModV1
             if (Main.respect_vagos && Main.in_gang)
             {
                 Ped targetped = Game.Player.TargetedEntity as Ped;
-                int hashValueHalf81 = (int)StringHash.AtStringHash("AMBIENT_GANG_MEXICAN");
-                uint uHashValHalf81 = (uint)hashValueHalf81;
+                int vagosHash = (int)StringHash.AtStringHash("AMBIENT_GANG_MEXICAN");
 
                 if (targetped != null && targetped.Exists() && targetped.IsAlive && targetped != Game.Player.Character)
                 {
@@ -551,14 +538,14 @@ namespace GangModV1
                             targetped.AttachedBlip?.Delete();
                             targetped.Task.Wander();
                             targetped.MarkAsNoLongerNeeded();
-                            targetped.RelationshipGroup = new RelationshipGroup(uHashValHalf81); // Set to enemy again
+                            targetped.RelationshipGroup = new RelationshipGroup(vagosHash); // Set to enemy again
 
                             Main.recruited.Remove(targetped);
                             UI.Notification.PostTicker("~r~Homie Dismissed", true, true);
                         }
                     }
                     // Recruit enemy NPC
-                    else if (targetped.RelationshipGroup.Hash == uHashValHalf81 || Main.famPedModels.Contains(targetped.Model))
+                    else if (targetped.RelationshipGroup.Hash == vagosHash || Main.famPedModels.Contains(targetped.Model))
                     {
                         if (Game.Player.Character.IsInVehicle() || targetped.IsInVehicle()) // Prevent recruiting NPCs in a vehicle
                         {
@@ -567,7 +554,7 @@ namespace GangModV1
 
                         // Here the group hash is required before the prompt is shown, so a model
                         // match alone shows nothing.
-                        if (targetped.RelationshipGroup.Hash != hashValueHalf81)
+                        if (targetped.RelationshipGroup.Hash != vagosHash)
                         {
                             return;
                         }
@@ -585,7 +572,7 @@ namespace GangModV1
                                 {
                                     return;
                                 }
-                                if (targetped.RelationshipGroup.Hash != hashValueHalf81)
+                                if (targetped.RelationshipGroup.Hash != vagosHash)
                                 { 
                                     return; 
                                 }
@@ -600,13 +587,13 @@ namespace GangModV1
                                 blip.Color = (BlipColor)66;
                                 blip.Name = "Gang Member";
 
-                                Function.Call(Hash.SET_PED_COMBAT_ABILITY, (Entity)targetped, 2);
-                                Function.Call(Hash.SET_PED_COMBAT_MOVEMENT, (Entity)targetped, 2);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 46, true);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 5, true);
-                                Function.Call(Hash.SET_PED_COMBAT_RANGE, (Entity)targetped, 2);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 0, true);
-                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, (Entity)targetped, 46, true);
+                                Function.Call(Hash.SET_PED_COMBAT_ABILITY, targetped, 2);
+                                Function.Call(Hash.SET_PED_COMBAT_MOVEMENT, targetped, 2);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 46, true);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 5, true);
+                                Function.Call(Hash.SET_PED_COMBAT_RANGE, targetped, 2);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 0, true);
+                                Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped, 46, true);
                                 Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped.Handle, 0, true);
                                 Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped.Handle, 13, true);
                                 Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, targetped.Handle, 21, true);
