@@ -56,7 +56,7 @@ namespace GangModV1
 					manager.Delete();
 				}
 			}
-			foreach (Ped homie in Mission.homeis)
+			foreach (Ped homie in Mission.homies)
 			{
 				if (homie != null && homie.Exists() && homie.AttachedBlip != null && homie.AttachedBlip.Exists())
 				{
@@ -235,37 +235,37 @@ namespace GangModV1
 				// Returns when any title already carries this colour, so the titles are only
 				// written on a change rather than every tick. The return also skips the blocks for
 				// the other gangs on this tick.
-				if (Main.wpdraw.Title == "~p~Gangster Aim" || Main.wpdraw2.Title == "~p~Gangster Draw" || Main.R.Title == "~p~Control Homies >>" || Recruited1.followcheck.Title == "~p~Follow Me" || Recruited1.List.Title == "~p~Vehicle Commands")
+				if (Main.wpdraw.Title == "~p~Gangster Aim" || Main.wpdraw2.Title == "~p~Gangster Draw" || Main.controlHomies.Title == "~p~Control Homies >>" || Recruited1.followcheck.Title == "~p~Follow Me" || Recruited1.List.Title == "~p~Vehicle Commands")
 				{
 					return;
 				}
 				Main.wpdraw.Title = "~p~Gangster Aim";
 				Main.wpdraw2.Title = "~p~Gangster Draw";
-				Main.R.Title = "~p~Control Homies >>";
+				Main.controlHomies.Title = "~p~Control Homies >>";
 				Recruited1.followcheck.Title = "~p~Follow Me";
 				Recruited1.List.Title = "~p~Vehicle Commands";
 			}
 			if (Main.respect_families && Main.in_gang)
 			{
-				if (Main.wpdraw.Title == "~g~Gangster Aim" || Main.wpdraw2.Title == "~g~Gangster Draw" || Main.R.Title == "~g~Control Homies >>" || Recruited1.followcheck.Title == "~g~Follow Me" || Recruited1.List.Title == "~g~Vehicle Commands")
+				if (Main.wpdraw.Title == "~g~Gangster Aim" || Main.wpdraw2.Title == "~g~Gangster Draw" || Main.controlHomies.Title == "~g~Control Homies >>" || Recruited1.followcheck.Title == "~g~Follow Me" || Recruited1.List.Title == "~g~Vehicle Commands")
 				{
 					return;
 				}
 				Main.wpdraw.Title = "~g~Gangster Aim";
 				Main.wpdraw2.Title = "~g~Gangster Draw";
-				Main.R.Title = "~g~Control Homies >>";
+				Main.controlHomies.Title = "~g~Control Homies >>";
 				Recruited1.followcheck.Title = "~g~Follow Me";
 				Recruited1.List.Title = "~g~Vehicle Commands";
 			}
 			if (Main.respect_vagos && Main.in_gang)
 			{
-				if (Main.wpdraw.Title == "~y~Gangster Aim" || Main.wpdraw2.Title == "~y~Gangster Draw" || Main.R.Title == "~y~Control Homies >>" || Recruited1.followcheck.Title == "~y~Follow Me" || Recruited1.List.Title == "~y~Vehicle Commands")
+				if (Main.wpdraw.Title == "~y~Gangster Aim" || Main.wpdraw2.Title == "~y~Gangster Draw" || Main.controlHomies.Title == "~y~Control Homies >>" || Recruited1.followcheck.Title == "~y~Follow Me" || Recruited1.List.Title == "~y~Vehicle Commands")
 				{
 					return;
 				}
 				Main.wpdraw.Title = "~y~Gangster Aim";
 				Main.wpdraw2.Title = "~y~Gangster Draw";
-				Main.R.Title = "~y~Control Homies >>";
+				Main.controlHomies.Title = "~y~Control Homies >>";
 				Recruited1.followcheck.Title = "~y~Follow Me";
 				Recruited1.List.Title = "~y~Vehicle Commands";
 			}

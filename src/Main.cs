@@ -20,7 +20,7 @@ namespace GangModV1
     {
         public static NativeCheckboxItem wpdraw;
         public static NativeCheckboxItem wpdraw2;
-        public static NativeItem R;
+        public static NativeItem controlHomies;
         public static NativeListItem<string> List;
         public static NativeListItem<string> List2;
 
@@ -107,11 +107,11 @@ namespace GangModV1
 
             wpdraw = new LemonUI.Menus.NativeCheckboxItem("Gangster Aim", "Weapon Draw ( GANG WEAPON HOLD ANIMATION )", false);
             wpdraw2 = new LemonUI.Menus.NativeCheckboxItem("Gangster Draw", "Weapon Draw ( GANG WEAPON PULL OUT ANIMATION )", false);
-            R = new LemonUI.Menus.NativeItem("Control Homies >>", "Manage & Control Homies");
+            controlHomies = new LemonUI.Menus.NativeItem("Control Homies >>", "Manage & Control Homies");
             
             mainMenu.Add(wpdraw);
             mainMenu.Add(wpdraw2);
-            mainMenu.Add(R);
+            mainMenu.Add(controlHomies);
 
 
 
@@ -124,7 +124,7 @@ namespace GangModV1
 
             // Swaps the main menu for the Recruited1 homie menu so that only one of them is
             // visible.
-            R.Activated += (sender, e) =>
+            controlHomies.Activated += (sender, e) =>
             {
                 mainMenu.Visible = false;
                 Recruited1.Rcs.Visible = true;
@@ -189,7 +189,7 @@ namespace GangModV1
                 
                 // The blip is deleted only when it exists, but h.Delete() is called for every
                 // entry without the null check that guards the blip.
-                foreach (Ped h in Mission.homeis)
+                foreach (Ped h in Mission.homies)
                 {
 
                     if (h != null && h.Exists() && h.AttachedBlip != null && h.AttachedBlip.Exists())
@@ -267,7 +267,7 @@ namespace GangModV1
                 {
                     foreach (Ped p in recruited)
                     {
-                        if (p.Exists() && p != null && p.Exists())
+                        if (p.Exists())
                         {
 
 
@@ -286,15 +286,15 @@ namespace GangModV1
 
                             if (respect_vagos && in_gang)
                             {
-                                p.RelationshipGroup = (RelationshipGroup)hash2;
+                                p.RelationshipGroup = hash2;
                             }
                             if (respect_families && in_gang)
                             {
-                                p.RelationshipGroup = (RelationshipGroup)hash3;
+                                p.RelationshipGroup = hash3;
                             }
                             if (respect_ballas && in_gang)
                             {
-                                p.RelationshipGroup = (RelationshipGroup)hash;
+                                p.RelationshipGroup = hash;
                             }
 
 
@@ -487,7 +487,7 @@ namespace GangModV1
                     {
                         var g = GTA.Game.Player.Character;
 
-                        if (p.Exists() && p.Exists() && p != g)
+                        if (p.Exists() && p != g)
                         {
                             // A ped that fights the player or flees is reset and skipped, and the
                             // scan goes on to the remaining peds.

@@ -17,7 +17,7 @@ namespace GangModV1
     {
         public static Ped m1;
         public static List<Ped> cops = new List<Ped>();
-        public static List<Ped> homeis = new List<Ped>();
+        public static List<Ped> homies = new List<Ped>();
         public static List<Ped> managers = new List<Ped>();
         public static List<Vehicle> vhs = new List<Vehicle>();
         public static Ped npc = null;
@@ -110,11 +110,11 @@ namespace GangModV1
             b.Name = "Homie";
 
 
-            homeis.Add(hd1);
-            homeis.Add(hd2);
-            homeis.Add(hd3);
-            homeis.Add(hd4);
-            foreach (var ped in homeis)
+            homies.Add(hd1);
+            homies.Add(hd2);
+            homies.Add(hd3);
+            homies.Add(hd4);
+            foreach (var ped in homies)
             {
                 ped.Weapons.Give(WeaponHash.AssaultSMG, 500, false, true);
             }
@@ -204,9 +204,9 @@ namespace GangModV1
                         Notification.PostTicker("~g~Target Wiped", true, true);
                         // On completion each ally loses its blip, moves from the player's group to
                         // the ambient group of the chosen gang, and is released to the game.
-                        for (int i = 0; i < homeis.Count; i++)
+                        for (int i = 0; i < homies.Count; i++)
                         {
-                            var result = homeis[i];
+                            var result = homies[i];
                             if (result.AttachedBlip != null && result.AttachedBlip.Exists())
                             {
                                 result.AttachedBlip.Delete();
@@ -259,11 +259,11 @@ namespace GangModV1
                 }
             }
 
-            if (homeis.Count > 0)
+            if (homies.Count > 0)
             {
-                for (int i = 0; i < homeis.Count; i++)
+                for (int i = 0; i < homies.Count; i++)
                 {
-                    var k1 = homeis[i];
+                    var k1 = homies[i];
                     if (k1.IsDead)
                     {
                         if (k1.AttachedBlip != null && k1.AttachedBlip.Exists())
