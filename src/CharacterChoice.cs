@@ -86,7 +86,7 @@ namespace GangModV1
                     return;
                 }
 
-                var modelTemp = Game.Player.Character;
+                var oldPlayer = Game.Player.Character;
 
                 EnableMenu = false;
                 EnableMenu2 = false;
@@ -100,11 +100,11 @@ namespace GangModV1
                 currentPed.BlockPermanentEvents = false;
 
                 // The preview ped becomes the player character here, so the old player ped is held
-                // in modelTemp first and deleted only after the switch; deleting it earlier would
+                // in oldPlayer first and deleted only after the switch; deleting it earlier would
                 // leave the player without a character.
                 Function.Call(Hash.CHANGE_PLAYER_PED, Game.Player, currentPed, true, true);
                 currentPed.IsPersistent = true;
-                modelTemp.Delete();
+                oldPlayer.Delete();
 
                 // After CHANGE_PLAYER_PED, currentPed still refers to the ped that is now the
                 // player, so this block deletes it only when it is not the newly controlled
@@ -180,7 +180,7 @@ namespace GangModV1
                     return;
                 }
 
-                var modelTemp = Game.Player.Character;
+                var oldPlayer = Game.Player.Character;
 
                 EnableMenu = false;
                 EnableMenu2 = false;
@@ -192,7 +192,7 @@ namespace GangModV1
 
                 Function.Call(Hash.CHANGE_PLAYER_PED, Game.Player, currentPed, true, true);
                 currentPed.IsPersistent = true;
-                modelTemp.Delete();
+                oldPlayer.Delete();
 
                 if (currentPed != null && currentPed != Game.Player.Character)
                 {
@@ -254,7 +254,7 @@ namespace GangModV1
                     return;
                 }
 
-                var modelTemp = Game.Player.Character;
+                var oldPlayer = Game.Player.Character;
 
                 EnableMenu = false;
                 EnableMenu2 = false;
@@ -266,7 +266,7 @@ namespace GangModV1
 
                 Function.Call(Hash.CHANGE_PLAYER_PED, Game.Player, currentPed, true, true);
                 currentPed.IsPersistent = true;
-                modelTemp.Delete();
+                oldPlayer.Delete();
 
                 if (currentPed != null && currentPed != Game.Player.Character)
                 {

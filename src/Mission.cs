@@ -24,29 +24,29 @@ namespace GangModV1
 
         public static bool already = false;
         public static NativeMenu menu = new NativeMenu("Missions", "Comeplete Gang Missions");
-        public static NativeItem d;
+        public static NativeItem revenge;
 
         private bool Wiped;
 
-        SoundPlayer s = new SoundPlayer("scripts/sounds/radio.wav");
+        SoundPlayer radio = new SoundPlayer("scripts/sounds/radio.wav");
 
         private ObjectPool pool = new ObjectPool();
 
         public Mission()
         {
             pool.Add(menu);
-            d = new NativeItem("THE ~r~REVENGE", "First mission will be a revenge for your gang from the ~b~LSPD");
-            menu.Add(d);
+            revenge = new NativeItem("THE ~r~REVENGE", "First mission will be a revenge for your gang from the ~b~LSPD");
+            menu.Add(revenge);
             // Reflects a completion saved in the settings file when the script loads.
             if (GangModConfigFile.completed)
             {
-                d.Title = "THE ~r~REVENGE ~w~[~g~COMPLETED~w~]";
+                revenge.Title = "THE ~r~REVENGE ~w~[~g~COMPLETED~w~]";
                
             }
 
             // A completed mission is refused first; otherwise already stops a running mission from
             // being started twice.
-            d.Activated += (sender, e) =>
+            revenge.Activated += (sender, e) =>
             {
                 if(GangModConfigFile.completed)
                 {
@@ -159,7 +159,7 @@ namespace GangModV1
             Screen.ShowSubtitle(col + "Homie:~w~ Boss WE GOT THE LOCATION OF THE OFFICER!",8000);
             Script.Wait(8000);
 
-            s.Play();
+            radio.Play();
 
             Game.Player.Character.Task.PlayAnimation(dct, anim, 8.0f, -1, AnimationFlags.UpperBodyOnly);
 
@@ -232,7 +232,7 @@ namespace GangModV1
                         // The menu title, the static flag and the ini are all updated so the
                         // mission shows as done now and after a reload; Save writes the file at
                         // once.
-                        d.Title = "THE ~r~REVENGE ~w~[~g~COMPLETED~w~]";
+                        revenge.Title = "THE ~r~REVENGE ~w~[~g~COMPLETED~w~]";
                         GangModConfigFile.completed = true;
                         GangModConfigFile.config.SetValue("Missions Config", "THE REVENGE", true);
                         GangModConfigFile.config.Save();
